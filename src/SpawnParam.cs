@@ -1,0 +1,7 @@
+public class SpawnParam {
+
+	public enum ObstacleType {
+		NORMAL,
+		TUBE
+	}
+}

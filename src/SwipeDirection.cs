@@ -1,0 +1,6 @@
+public enum SwipeDirection {
+	LEFT,
+	RIGHT,
+	UP,
+	DOWN
+}

@@ -106,9 +106,9 @@ public static class Scene {
 		player.comboText = Child("ComboText", playerGO);
 		player.comboSquare = Child("ComboSquare", playerGO).AddComponent<ComboSquare>();
 
-		// on the ring, in the player's path: a plain obstacle, a pickup, and a super-black obstacle
-		OnRing("Obstacle", "Obstacle", 40f, ring.radius).AddComponent<Obstacle>();
-		OnRing("Pickup", "Pickup", 200f, ring.radius).AddComponent<Pickup>();
+		// on the ring, in the player's path: a plain obstacle, a pickup, then a super-black obstacle
+		OnRing("Obstacle", "Obstacle", 200f, ring.radius).AddComponent<Obstacle>();
+		OnRing("Pickup", "Pickup", 40f, ring.radius).AddComponent<Pickup>();
 		OnRing("SuperBlackObstacle", "Obstacle", 330f, ring.radius).AddComponent<Obstacle>().isSuperBlack = true;
 
 		GameObject menu = Root("SettingsMenu");

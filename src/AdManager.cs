@@ -502,6 +502,8 @@ public class AdManager : MonoBehaviour
 		EventManager.Instance.AddListener<GameEventType.QuitGame>(OnQuit);
 		EventManager.Instance.AddListener<GameEventType.ReviewDialogTriggeredAttempt>(OnReviewDialogTriggeredAttempt);
 		EventManager.Instance.AddListener<GameEventType.AdShown>(OnAdShown);
+		EventManager.Instance.AddListener<GameEventType.OptedIn>(OnOptedIn);
+		EventManager.Instance.AddListener<GameEventType.OptedOut>(OnOptedOut);
 
 	}
 

@@ -1,7 +1,8 @@
 // Plain stand-in for the Heyzap ad network: no ads are served here. After Start an interstitial is
 // available; a fetched rewarded video is available. Show prints what it shows, tells the listener
-// what a real ad would, and uses the ad up.
+// what a real ad would as it starts and, a second later, as it closes, and uses the ad up.
 using System;
+using UnityEngine;
 
 namespace Heyzap {
 
@@ -25,10 +26,29 @@ namespace Heyzap {
 			Console.WriteLine("[Heyzap] shows " + kind);
 			listener("show", "");
 			listener("audio_starting", "");
-			if (rewarded)
-				listener("incentivized_result_complete", "");
-			listener("audio_finished", "");
-			listener("hide", "");
+			AdView view = new GameObject("HeyzapAd").AddComponent<AdView>();
+			view.finish = delegate {
+				if (rewarded)
+					listener("incentivized_result_complete", "");
+				listener("audio_finished", "");
+				listener("hide", "");
+			};
+		}
+	}
+
+	/// <summary>The ad on screen: it plays for a second of real time, then closes.</summary>
+	public class AdView : MonoBehaviour {
+		internal Action finish;
+		float remaining = 1f;
+
+		void Update () {
+			remaining -= Time.unscaledDeltaTime;
+			if (remaining > 0f || finish == null)
+				return;
+			Action done = finish;
+			finish = null;
+			Destroy(gameObject);
+			done();
 		}
 	}
 

@@ -28,9 +28,15 @@ namespace PlayFab {
 		// tournament version -> PlayFab id -> best score
 		static Dictionary<int, Dictionary<string, int>> dailyScores = new Dictionary<int, Dictionary<string, int>>();
 		static Account current;
+		static int daysAhead;
+
+		static DateTime today { get { return DateTime.UtcNow.Date.AddDays(daysAhead); } }
 
 		/// <summary>One version of the daily tournament a UTC day; today's is the current one.</summary>
-		public static int CurrentTournamentVersion { get { return (int)(DateTime.UtcNow.Date - new DateTime(2017, 1, 1)).TotalDays; } }
+		public static int CurrentTournamentVersion { get { return (int)(today - new DateTime(2017, 1, 1)).TotalDays; } }
+
+		/// <summary>Only for tests: the server's clock moves on to the next UTC day.</summary>
+		public static void NextDayForTest () { daysAhead++; }
 
 		static void Fail (Action<PlayFabError> onError, string message) {
 			if (onError != null)
@@ -94,8 +100,7 @@ namespace PlayFab {
 			JsonObject result = new JsonObject();
 			if (request.FunctionName == "getSeed") {
 				// the day's seed: day, year and month joined
-				DateTime now = DateTime.UtcNow;
-				result["seed"] = "" + now.Day + now.Year + now.Month;
+				result["seed"] = "" + today.Day + today.Year + today.Month;
 			} else if (request.FunctionName == "postScoreToDailyLeaderboard") {
 				int score = Convert.ToInt32(request.FunctionParameter.GetType().GetProperty("score").GetValue(request.FunctionParameter));
 				Dictionary<string, int> board = Board(CurrentTournamentVersion);

@@ -9,7 +9,7 @@ using Xunit;
 public class AdTests {
 
 	/// <summary>What a returning player's device has stored: one launch before, an ad some minutes ago.</summary>
-	static Dictionary<string, string> Returning (double minutesSinceAd = 2) {
+	internal static Dictionary<string, string> Returning (double minutesSinceAd = 2) {
 		double now = (DateTime.UtcNow - new DateTime(2017, 1, 1)).TotalMinutes;
 		return new Dictionary<string, string> {
 			["sessions"] = "1",

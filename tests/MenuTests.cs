@@ -21,6 +21,7 @@ public class MenuTests {
 	public void SettingsShowsTheVersionAndTheStoredSoundAndMusic () {
 		SettingsMenuLogic menu = OpenSettings();
 		Assert.Equal("Version " + Application.version, menu.VersionText.text);
+		Assert.Same(SpriteManager.Instance.leaderboardIcon_android, menu.leaderboardImage.sprite);
 		Assert.Same(SpriteManager.Instance.SoundIconOn, Device.Find<Image>("SoundIcon").sprite);
 		Assert.Same(SpriteManager.Instance.MusicIconOn, Device.Find<Image>("MusicIcon").sprite);
 		PlayerPrefs.SetInt("music", 0);

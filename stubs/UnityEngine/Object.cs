@@ -88,7 +88,7 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		public GameObject gameObject;
-		internal bool awoken, started, pauseSent;
+		internal bool awoken, started;
 
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } }

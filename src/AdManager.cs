@@ -145,6 +145,7 @@ public class AdManager : MonoBehaviour
 	void onRewardedVideoShownFailedEvent(string adUnitId)
 	{
 		RequestMintegralRewardedVideoIfAppropiate ();
+		FailedReward (true);
 	}
 
 	
@@ -730,7 +731,7 @@ public class AdManager : MonoBehaviour
 	private void ShowInterstitial() {
 		Debug.Log ("show interstitial called");
 		
-		if(useMintegral()) {
+		if(useMintegral() && Mintegral.isVideoReadyToPlay(MintegralAdUnit_VideoInterstitial)) {
 			Debug.Log ("[AdManager-showInterstitial] show Mintegral Ads; use_zplay is " + use_zplay + " and require_Chinese is " + require_Chinese );
 			Mintegral.showInterstitialVideoAd(MintegralAdUnit_VideoInterstitial);
 

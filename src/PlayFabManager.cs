@@ -207,9 +207,10 @@ public class PlayFabManager : MonoBehaviour {
 
 	//currentVersion - true if latest version, false if last version
 	public void GetPlayerRank(bool currentVersion) {
-		// The previous tournament is addressed as the latest known version minus one, so this
-		// depends on latestTournamentVersion having been set by an earlier leaderboard result.
-		int versionToUse = latestTournamentVersion;
+		// The current tournament is asked for with no version, so the server answers with its own.
+		// The previous one is addressed as the latest known version minus one, so that depends on
+		// latestTournamentVersion having been set by an earlier leaderboard result.
+		int? versionToUse = null;
 		if (!currentVersion) {
 			versionToUse = latestTournamentVersion - 1;
 		}

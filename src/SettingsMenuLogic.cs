@@ -56,9 +56,11 @@ public class SettingsMenuLogic : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Back closes the menu the same way the exit button does.
+	/// Back closes the open menu the same way the exit button does.
 	/// </summary>
 	void OnBackButtonPressed (GameEventType.BackButtonPressed e) {
+		if (!gameObject.activeInHierarchy)
+			return;
 		EventManager.Instance.TriggerEvent(new GameEventType.SettingsMenuClosed());
 		gameObject.DisableWithAnimation();
 	}

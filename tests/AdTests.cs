@@ -45,6 +45,7 @@ public class AdTests {
 	[Theory]
 	[InlineData("", "en-US", "[Heyzap] shows an interstitial ad")]
 	[InlineData("", "zh-CN", "[Mintegral] shows an interstitial video")]
+	[InlineData("no Mintegral fill", "zh-CN", "[Heyzap] shows an interstitial ad")]
 	[InlineData("tutorial", "en-US", null)]
 	[InlineData("bought", "en-US", null)]
 	[InlineData("first launch", "en-US", null)]
@@ -59,6 +60,8 @@ public class AdTests {
 		if (gate == "bought")
 			Purchaser.GrantItem(false);
 		GameManager.tutorialMode = gate == "tutorial";
+		if (gate == "no Mintegral fill")
+			Mintegral.NoFillForTest();
 		UnityEngine.Object.DestroyImmediate(GameObject.Find("SuperBlackObstacle"));
 		Scene.Tap("Play");
 		Input.SetTouch(540, 1500);
@@ -111,6 +114,15 @@ public class AdTests {
 		Assert.True(music.isPlaying);
 		Assert.Single(rewards);
 		Assert.Equal(1, Count("shows a rewarded video"));
+	}
+
+	[Fact]
+	public void AMintegralVideoThatFailsToShowIsAnSDKFailure () {
+		Play("zh-CN");
+		var failures = Device.Listen<GameEventType.VideoFailure>();
+		Mintegral.NoFillForTest();
+		Mintegral.showRewardedVideo("YOUR_MINTEGRAL_REWARDED_UNIT_ID_ANDROID", "", "");
+		Assert.True(Assert.Single(failures).SDKFailure);
 	}
 
 	[Fact]

@@ -114,6 +114,8 @@ public class TournamentTests {
 		}
 		Assert.Equal(new[] { "Ana:300," + me + ":100*," + bo + ":100", "Ana:300," + bo + ":100," + me + ":50*", "Ana:300," + bo + ":100" }, boards);
 		PlayFabClientAPI.NextDayForTest();
+		playFab.GetPlayerRank(true);
+		Assert.Equal(-1, playFab.getPlayerRankThisVersion());
 		playFab.GetLeaderboardDailyScores();
 		playFab.GetPreviousLeaderboardDailyScores();
 		Assert.Equal("Ana:300," + me + ":150*," + bo + ":100", Board());

@@ -1,6 +1,6 @@
 // Plain stand-in for the Mintegral ad network: no ads are served here. A requested or loaded unit
-// becomes ready; showing it prints what it shows, raises MintegralManager's events as a real ad
-// would, and uses the unit up.
+// becomes ready, unless a test says the network has no fill; showing it prints what it shows,
+// raises MintegralManager's events as a real ad would, and uses the unit up.
 using System;
 using System.Collections.Generic;
 
@@ -52,10 +52,14 @@ public static class MintegralManager {
 
 public static class Mintegral {
 	static HashSet<string> ready = new HashSet<string>();
+	static bool filling = true;
+
+	/// <summary>Only for tests: the network has no ads to give, so nothing loads from now on.</summary>
+	public static void NoFillForTest () { filling = false; ready.Clear(); }
 
 	public static void initMTGSDK (string appId, string appKey) { Console.WriteLine("[Mintegral] started"); }
-	public static void requestInterstitialVideoAd (string unit) { ready.Add(unit); }
-	public static void requestRewardedVideo (string unit) { ready.Add(unit); }
+	public static void requestInterstitialVideoAd (string unit) { if (filling) ready.Add(unit); }
+	public static void requestRewardedVideo (string unit) { if (filling) ready.Add(unit); }
 	public static void loadRewardedVideoPluginsForAdUnits (string[] units) { ready.UnionWith(units); }
 	public static void loadInterstitialVideoPluginsForAdUnits (MTGInterstitialVideoInfo[] units) {
 		foreach (MTGInterstitialVideoInfo info in units)

@@ -191,8 +191,7 @@ public class LocalizationManager : MonoBehaviour {
 	}
 	
 	public static string localize(string str) {
-		string localized = LanguageManager.Instance.GetTextValue(str);
-		return localized;
+		return LanguageManager.Instance.GetTextValue(str);
 	}
 
     public static string ErrorGameCenter = null;

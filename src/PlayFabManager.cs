@@ -167,7 +167,7 @@ public class PlayFabManager : MonoBehaviour {
 	//After login, pull the player's name from PlayFab
 	private void OnGetAccountInfoSuccess(GetAccountInfoResult result) {
 		mPlayfabID = result.AccountInfo.PlayFabId;
-		string playerName = (string)result.AccountInfo.TitleInfo.DisplayName;
+		string playerName = result.AccountInfo.TitleInfo.DisplayName;
 		if (LeaderboardViewManager.IsNullOrWhiteSpace(playerName)) {
 			//First test Google Play, then test Apple Game Center handle.
 			if (Social.localUser.authenticated && Social.localUser.userName != null && Social.localUser.userName.Length > 0) {
